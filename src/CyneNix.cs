@@ -697,8 +697,14 @@ public class CyneNix : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Each error replaces the file of the last one.
+    /// </summary>
     private void SaveErrorToFile(string error,string text)
     {
+        string folder = Application.persistentDataPath + MILENIX_ANALITICS_FOLDER + ERROR_FILE_PATH;
+        Directory.CreateDirectory(folder);
+        File.WriteAllText(folder + ERROR_FILE_NAME, error + "\n" + text);
     }
     #region DEBUG
 
