@@ -346,6 +346,8 @@ public class CyneNix : MonoBehaviour
 					Debug.LogError("=== ParseMilenixResponse() Exception: " + e);
 				}
 			}
+
+			www.Dispose();
 		}
 	}
 

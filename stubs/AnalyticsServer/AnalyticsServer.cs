@@ -103,7 +103,8 @@ public class AnalyticsServer
 		return events == null ? Fail("events do not parse") : Reply(Store(device, events));
 	}
 
-	// One result per event, by its id; an id that is stored already is not stored twice.
+	// One result per event, by its id; an event that is stored already, sent again with the same
+	// id, timestamp and arguments, is not stored twice.
 	JsonArray Store(string device, JsonArray events)
 	{
 		JsonArray results = new JsonArray();
@@ -113,7 +114,7 @@ public class AnalyticsServer
 			string id = ev?["id"] is JsonValue idValue && idValue.TryGetValue(out string text) ? text : "";
 			bool known = ev?["type"] is JsonValue typeValue && typeValue.TryGetValue(out int type) && Array.IndexOf(EVENT_TYPES, type) >= 0;
 			string dscr = id == "" ? "empty id" : known ? "" : "unknown type";
-			if (dscr == "" && !Events.Exists(e => (string)e["id"] == id))
+			if (dscr == "" && !Events.Exists(e => JsonNode.DeepEquals(e, ev)))
 			{
 				Events.Add(ev);
 				Console.WriteLine(device + " " + id + " type " + ev["type"] + " args " + ev["arg1"] + "|" + ev["arg2"] + "|" + ev["arg3"] + "|" + ev["arg4"] + "|" + ev["arg5"] + " at " + ev["timestamp"]);

@@ -21,7 +21,7 @@ namespace UnityEngine.Networking
 		}
 	}
 
-	public class UnityWebRequest
+	public class UnityWebRequest : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient();
 
@@ -56,6 +56,11 @@ namespace UnityEngine.Networking
 		{
 			string server = Environment.GetEnvironmentVariable("ANALYTICS_SERVER") ?? "http://127.0.0.1:5080";
 			return new Uri(new Uri(server), new Uri(url).PathAndQuery);
+		}
+
+		public void Dispose()
+		{
+			request.Dispose();
 		}
 
 		public UnityWebRequestAsyncOperation SendWebRequest()
